@@ -17,13 +17,22 @@ namespace Jalvaro.Tests
     private const string PanelsKey = @"Software\Jalvaro\Panels";
 
     /// <summary>
-    /// Removes the install folder that a test has set.
+    /// The install folder that was set before the test.
+    /// </summary>
+    private readonly object installPath = Registry.GetValue(@"HKEY_CURRENT_USER\" + PanelsStubTests.PanelsKey, "InstallPath", null);
+
+    /// <summary>
+    /// Restores the install folder that was set before the test.
     /// </summary>
     public void Dispose()
     {
-      using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsKey))
+      using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsStubTests.PanelsKey))
       {
-        key.DeleteValue("InstallPath", false);
+        if (this.installPath == null)
+          key.DeleteValue("InstallPath", false);
+        else
+          key.SetValue("InstallPath", this.installPath);
+
         key.Flush();
       }
     }
@@ -84,7 +93,7 @@ namespace Jalvaro.Tests
 
     private static void SetInstallPath(string path)
     {
-      using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsKey))
+      using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsStubTests.PanelsKey))
       {
         key.SetValue("InstallPath", path);
         key.Flush();
