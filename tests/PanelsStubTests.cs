@@ -58,6 +58,7 @@ namespace Jalvaro.Tests
     public void RunsComponentBesideExe(string fileName)
     {
       string folder = PanelsStubTests.Folder(fileName);
+      PanelsStubTests.SetInstallPath(PanelsStubTests.Folder(null));
 
       PanelsStubTests.AssertRun(folder, "a b", "Jalvaro Panels: a b\n", 2);
     }
