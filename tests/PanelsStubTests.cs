@@ -26,15 +26,7 @@ namespace Jalvaro.Tests
     /// </summary>
     public void Dispose()
     {
-      using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsStubTests.PanelsKey))
-      {
-        if (this.installPath == null)
-          key.DeleteValue("InstallPath", false);
-        else
-          key.SetValue("InstallPath", this.installPath);
-
-        key.Flush();
-      }
+      PanelsStubTests.SetInstallPath(this.installPath);
     }
 
     /// <summary>
@@ -92,11 +84,18 @@ namespace Jalvaro.Tests
       return folder;
     }
 
-    private static void SetInstallPath(string path)
+    /// <summary>
+    /// Sets the install folder, or removes it for <c>null</c>, and flushes it for the child process.
+    /// </summary>
+    private static void SetInstallPath(object path)
     {
       using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PanelsStubTests.PanelsKey))
       {
-        key.SetValue("InstallPath", path);
+        if (path == null)
+          key.DeleteValue("InstallPath", false);
+        else
+          key.SetValue("InstallPath", path);
+
         key.Flush();
       }
     }
